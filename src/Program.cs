@@ -41,6 +41,8 @@ class Program
                     return;
                 default:
                     Console.WriteLine("Неверный выбор. Попробуйте снова.\n");
+                    Console.WriteLine("Нажмите любую клавишу для продолжения...");
+                    Console.ReadKey();
                     break;
             }
         }
@@ -54,9 +56,12 @@ class Program
         Console.WriteLine("Введите пароль:");
         string password = Console.ReadLine();
 
-        SaveCredentials(filePath, name, password); // Сохранение данных в текстовый файл
+        bool saved = SaveCredentials(filePath, name, password); // Сохранение данных в текстовый файл
         credentials[name] = password; // Сохранение данных в словарь в памяти
-        Console.WriteLine("Данные успешно сохранены.\n");
+        if (saved)
+        {
+            Console.WriteLine("Данные успешно сохранены.\n");
+        }
         Console.WriteLine("Нажмите любую клавишу для продолжения..."); // Нажать любую кнопку, чтобы вернуться в основное меню
         Console.ReadKey();
     }
@@ -73,9 +78,10 @@ class Program
                 Console.WriteLine($"Введите новый пароль для {name}:");
                 string password = Console.ReadLine();
                 credentials[name] = password; // Обновление пароля в словаре
-                UpdateFile(credentials); // Обновление текстового файла
-
-                Console.WriteLine("Пароль успешно обновлен.\n");
+                if (UpdateFile(credentials)) // Обновление текстового файла
+                {
+                    Console.WriteLine("Пароль успешно обновлен.\n");
+                }
             }
         }
         else
@@ -96,8 +102,10 @@ class Program
             if (name != null)
             {
                 credentials.Remove(name); // Удаление имени и пароля из словаря
-                UpdateFile(credentials); // Обновление текстового файла
-                Console.WriteLine($"Имя {name} успешно удалено.\n");
+                if (UpdateFile(credentials)) // Обновление текстового файла
+                {
+                    Console.WriteLine($"Имя {name} успешно удалено.\n");
+                }
             }
         }
         else
@@ -108,16 +116,22 @@ class Program
         Console.ReadKey();
     }
 
-    static void SaveCredentials(string filePath, string name, string password)
+    static bool SaveCredentials(string filePath, string name, string password)
     {
         try
         {
             string credentials = $"{name}:{password}";
             File.AppendAllText(filePath, credentials + Environment.NewLine); // Для записи учётных данных в текстовый файл
+            if (!OperatingSystem.IsWindows())
+            {
+                File.SetUnixFileMode(filePath, UnixFileMode.UserRead | UnixFileMode.UserWrite); // Файл доступен только владельцу
+            }
+            return true;
         }
         catch (Exception ex)
         {
             Console.WriteLine("Произошла ошибка при сохранении данных: " + ex.Message);
+            return false;
         }
     }
 
@@ -190,21 +204,27 @@ class Program
         return null;
     }
 
-    static void UpdateFile(Dictionary<string, string> credentials) // Обновление файла с учетными данными
+    static bool UpdateFile(Dictionary<string, string> credentials) // Обновление файла с учетными данными
     {
         try
         {
             File.WriteAllText("credentials.txt", ""); // Очистка файла 
+            if (!OperatingSystem.IsWindows())
+            {
+                File.SetUnixFileMode("credentials.txt", UnixFileMode.UserRead | UnixFileMode.UserWrite); // Файл доступен только владельцу
+            }
 
             foreach (var pair in credentials)
             {
                 string entry = $"{pair.Key}:{pair.Value}";
                 File.AppendAllText("credentials.txt", entry + Environment.NewLine); // Запись учетных данных с новой строки
             }
+            return true;
         }
         catch (Exception ex)
         {
             Console.WriteLine("Произошла ошибка при обновлении файла: " + ex.Message);
+            return false;
         }
     }
 }

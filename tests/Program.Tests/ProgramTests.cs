@@ -57,6 +57,7 @@ public class ProgramTests
         string output = Run(folder, "2\ncarol\nc3\n 5\n");
         Assert.Contains("Данные успешно сохранены.", output);
         Assert.Equal("carol:c3\n", ReadFile(folder));
+        Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(Path.Combine(folder, "credentials.txt")));
     }
 
     [Fact]
@@ -65,6 +66,7 @@ public class ProgramTests
         string folder = NewFolder("alice:a1\nbob:b2\n");
         Run(folder, "3\n1\nnew\n 5\n");
         Assert.Equal("alice:new\nbob:b2\n", ReadFile(folder));
+        Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(Path.Combine(folder, "credentials.txt")));
     }
 
     [Fact]
@@ -78,7 +80,7 @@ public class ProgramTests
     [Fact]
     public void WrongChoiceLeavesFileAsItWas()
     {
-        foreach (string keys in new[] { "9\n", "1\n3\n ", "3\nx\n ", "4\n0\n " })
+        foreach (string keys in new[] { "9\n ", "1\n3\n ", "3\nx\n ", "4\n0\n " })
         {
             string folder = NewFolder("alice:a1\nbob:b2\n");
             string output = Run(folder, keys + "5\n");

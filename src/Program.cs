@@ -120,8 +120,8 @@ class Program
     {
         try
         {
-            string credentials = $"{name}:{password}";
-            File.AppendAllText(filePath, credentials + Environment.NewLine); // Для записи учётных данных в текстовый файл
+            string entry = $"{name}:{password}";
+            File.AppendAllText(filePath, entry + Environment.NewLine); // Для записи учётных данных в текстовый файл
             if (!OperatingSystem.IsWindows())
             {
                 File.SetUnixFileMode(filePath, UnixFileMode.UserRead | UnixFileMode.UserWrite); // Файл доступен только владельцу
